@@ -12,3 +12,13 @@ public class AnalyticsType
 
     public static string EVT_FLAUNT = "Flaunt"; 
 }
+
+/// <summary>
+/// 关卡状态
+/// </summary>
+public enum LEVEL_STATE
+{
+    START,
+    SUCCESS,
+    FAIL
+}
