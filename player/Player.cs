@@ -2,6 +2,7 @@
 // the frames and gives the console as touch screen and display.
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using cn.sharesdk.unity3d;
 using FairyGUI;
@@ -184,11 +185,32 @@ public static class Player
             var child = parent.GetChildAt(i);
             if (!child.OnScreen || child is GImage)
                 continue;
-            var name = path + (parent is GList ? i.ToString() : child.name);
-            screen.Append("  " + name + (child.enabled ? string.Empty : " (off)"));
-            screen.AppendLine(child.text == string.Empty ? string.Empty : ": " + child.text);
+            var name = path + child.name;
+            if (child is GList)
+            {
+                var list = (GList)child;
+                var items = Enumerable.Range(0, list.numChildren).Where(n => list.GetChildAt(n).OnScreen)
+                    .Select(n => n + Off(list.GetChildAt(n)) + " " + TextOf(list.GetChildAt(n)));
+                screen.AppendLine("  " + name + ": " + string.Join(" | ", items));
+                continue;
+            }
+            screen.AppendLine("  " + name + Off(child) + (child.text == string.Empty ? string.Empty : ": " + child.text));
             if (child is GComponent)
                 PrintChildren((GComponent)child, name + ".", screen);
         }
+    }
+
+    static string Off(GObject obj)
+    {
+        return obj.enabled ? string.Empty : " (off)";
+    }
+
+    /// <summary>A list item's text, else the texts of its visible children; "_" when empty.</summary>
+    static string TextOf(GObject obj)
+    {
+        var parent = obj as GComponent;
+        var text = obj.text != string.Empty || parent == null ? obj.text : string.Join(" ",
+            Enumerable.Range(0, parent.numChildren).Select(parent.GetChildAt).Where(c => c.OnScreen && c.text != string.Empty).Select(c => c.text));
+        return text == string.Empty ? "_" : text;
     }
 }

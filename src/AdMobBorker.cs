@@ -9,6 +9,7 @@ using UnityEngine;
 public class AdMobBorker : MonoBehaviour
 {
     private const string APP_ID = "YOUR_ADMOB_APP_ID";
+    private const string VIDEO_ID = "YOUR_ADMOB_VIDEO_ID";
     public int CurBannerHeight; //当前banner高度
 
     private BannerView bannerView;
@@ -99,7 +100,8 @@ public class AdMobBorker : MonoBehaviour
     /// 申请视频广告
     /// </summary>
     public void RequestRewardBasedVideo()
-    {        
+    {
+        rewardBasedVideo.LoadAd(CreateAdRequest(), VIDEO_ID);
     }
 
     /// <summary>

@@ -112,15 +112,33 @@ public sealed class GameModel
 
 	public string[] arrTitles;
 
+	/// <summary>
+	/// The level of the highest level number in which a subject has been passed; null when there is
+	/// none or the levels are not loaded.
+	/// </summary>
 	public LevelInfo FetchLastLevelInfo()
 	{
-		return null;
+		LevelInfo last = null;
+		if (levelInfos == null || levelInfos.data == null)
+			return last;
+		foreach (var info in levelInfos.data)
+		{
+			if (GetLastSubNum (info.level) > 0 && (last == null || info.level > last.level))
+				last = info;
+		}
+		return last;
 	}
 
+	/// <summary>
+	/// More titles than levels: only the first levelInfos.data.Length titles are kept, so each
+	/// listed title has its level.
+	/// </summary>
 	public void FormateLevelInfo()
 	{
 		if (arrTitles == null || levelInfos == null || levelInfos.data == null || arrTitles.Length == levelInfos.data.Length)
 			return;
+		if (arrTitles.Length > levelInfos.data.Length)
+			Array.Resize (ref arrTitles, levelInfos.data.Length);
 	}
 
 	public bool GetChoiseFirstClick(int level, int num)

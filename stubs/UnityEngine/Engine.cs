@@ -239,15 +239,20 @@ namespace UnityEngine
             nextFrame.Add(action);
         }
 
-        /// <summary>True while a request, a queued answer, a scene load or a non-timed coroutine waits.</summary>
+        /// <summary>True while a request, a queued answer, a scene load, a non-timed coroutine or a new behaviour's Start waits.</summary>
         public static bool Pending
         {
             get
             {
-                return nextFrame.Count > 0 || endOfFrame.Count > 0 || WWW.inFlight.Count > 0
+                return nextFrame.Count > 0 || Behaviours.Any(b => !b.started) || endOfFrame.Count > 0 || WWW.inFlight.Count > 0
                     || SceneManagement.SceneManager.pending != null
                     || coroutines.Any(c => !c.done && !(c.wait is WaitForSeconds));
             }
+        }
+
+        static IEnumerable<MonoBehaviour> Behaviours
+        {
+            get { return GameObject.all.Where(g => g.activeSelf).SelectMany(g => g.components.OfType<MonoBehaviour>()); }
         }
 
         public static void RunFrame()
@@ -261,8 +266,7 @@ namespace UnityEngine
             nextFrame = new List<Action>();
             actions.ForEach(a => Safely(a));
 
-            var behaviours = GameObject.all.Where(g => g.activeSelf)
-                .SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            var behaviours = Behaviours.ToList();
             foreach (var b in behaviours.Where(b => !b.started))
             {
                 b.started = true;

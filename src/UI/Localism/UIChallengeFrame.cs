@@ -386,7 +386,7 @@ namespace UI.Localism
                 trans.Play(2);
                 return;
             }
-            AnalyticsUtil.inst.ReportLevel(_strStage, LEVEL_STATE.START);
+            AnalyticsUtil.inst.ReportLevel(_strStage, LEVEL_STATE.SUCCESS);
             GlobalAudio.Inst.PlayWin();
 
             AdMobBorker.Inst.ShowInterstitial(GdtCfg.INST_ID_1);

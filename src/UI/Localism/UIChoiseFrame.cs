@@ -305,9 +305,8 @@ namespace UI.Localism
             }
             else
             {
-                // Reports LEVEL_STATE.START, the same state as on opening, not a separate pass
-                // state.
-                AnalyticsUtil.inst.ReportLevel(_strStage, LEVEL_STATE.START);
+                // Reports the level passed; opening the subject reported LEVEL_STATE.START.
+                AnalyticsUtil.inst.ReportLevel(_strStage, LEVEL_STATE.SUCCESS);
 
                 GlobalAudio.Inst.PlayWin();
                 AdMobBorker.Inst.ShowInterstitial(GdtCfg.INST_ID_1);
