@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using FairyGUI;
+using UI.Localism;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +40,30 @@ public static class Game
     {
         return Capture(() => Array.ForEach(commands, Player.Run));
     }
+
+    /// <summary>From Welcome: Area, the level's row, the subject's button (progress set so it is enabled).</summary>
+    public static string Open(int level, int subject)
+    {
+        if (GameModel.inst.GetLastSubNum(level) < subject - 1)
+            GameModel.inst.SetLastSubNum(level, subject - 1);
+        return Do("click btnPlay", "click lstStage." + (level - 1), "click lstStage." + (subject - 1));
+    }
+
+    /// <summary>Touches, for each character, the first visible one in Challenge's lstWordMix.</summary>
+    public static string Answer(string characters)
+    {
+        var said = string.Empty;
+        foreach (var ch in characters)
+        {
+            var mix = ((UIChallengeFrame)Player.Frame).lstWordMix;
+            var index = Enumerable.Range(0, mix.numChildren)
+                .First(i => mix.GetChildAt(i).visible && mix.GetChildAt(i).text == ch.ToString());
+            said += Do("click lstWordMix." + index);
+        }
+        return said;
+    }
+
+    public static int Page { get { return Player.Frame.GetController("ctrlState").selectedIndex; } }
 
     static string Capture(Action action)
     {

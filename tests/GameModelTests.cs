@@ -15,3 +15,21 @@ public class GameModelTests
         Assert.Equal(2, PlayerPrefs.GetInt("LastSubNum1"));
     }
 }
+
+public class LastLevelTests
+{
+    [Fact]
+    public void FetchLastLevelInfoIsTheHighestLevelWithAPassedSubject()
+    {
+        Game.NewDevice();
+        var model = GameModel.inst;
+        model.levelInfos = null;
+        Assert.Null(model.FetchLastLevelInfo());
+        model.levelInfos = new LevelInfos { data = new[] { new LevelInfo { level = 1 }, new LevelInfo { level = 2 }, new LevelInfo { level = 3 } } };
+        Assert.Null(model.FetchLastLevelInfo());
+
+        model.SetLastSubNum(2, 1);
+        model.SetLastSubNum(1, 4);
+        Assert.Same(model.levelInfos.data[1], model.FetchLastLevelInfo());
+    }
+}
