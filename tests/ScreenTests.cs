@@ -136,6 +136,9 @@ public class ScreenTests
 
         output = Game.Answer("你吃饭了吗");
         Assert.Contains("sound: Win", output);
+        Assert.Contains("GDT interstitial shows: YOUR_GDT_APP_ID, YOUR_GDT_INTERSTITIAL_ID_1", output);
+        Assert.Contains("TalkingData OnCompleted lv1num1", output);
+        Assert.Contains("Umeng FinishLevel lv1num1", output);
         Assert.Equal(1, Game.Page);
         Assert.Equal(1, GameModel.inst.GetLastSubNum(1));
         Assert.Equal(5, GameModel.inst.CurCoin);
