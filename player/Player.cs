@@ -23,7 +23,7 @@ public static class Player
         string line;
         while ((line = Console.ReadLine()) != null)
             if (line.Trim() != string.Empty)
-                Run(line);
+                PlayerLoop.Safely(() => Run(line));
     }
 
     /// <summary>Starts the content server (once), points the game at it and loads the scene.</summary>

@@ -80,6 +80,7 @@ namespace FairyGUI
     public class UIPackage
     {
         static readonly List<UIPackage> packages = new List<UIPackage>();
+        string path;
         internal string id;
         internal string name;
         XElement root;
@@ -87,12 +88,12 @@ namespace FairyGUI
         /// <summary>Reads Resources/{path}.xml beside the program; a package added again is returned.</summary>
         public static UIPackage AddPackage(string descFilePath)
         {
-            var file = Path.Combine(AppContext.BaseDirectory, "Resources", descFilePath + ".xml");
-            var root = XElement.Load(file);
-            var name = (string)root.Attribute("name");
-            var package = packages.FirstOrDefault(p => p.name == name);
-            if (package == null)
-                packages.Add(package = new UIPackage { id = (string)root.Attribute("id"), name = name, root = root });
+            var package = packages.FirstOrDefault(p => p.path == descFilePath);
+            if (package != null)
+                return package;
+            var root = XElement.Load(Path.Combine(AppContext.BaseDirectory, "Resources", descFilePath + ".xml"));
+            packages.Add(package = new UIPackage
+                { path = descFilePath, id = (string)root.Attribute("id"), name = (string)root.Attribute("name"), root = root });
             return package;
         }
 
