@@ -113,14 +113,14 @@ public sealed class GameModel
 	public string[] arrTitles;
 
 	/// <summary>
-	/// The level of the highest level number in which a subject has been passed; null when there is
-	/// none or the levels are not loaded.
+	/// The levelInfos entry of the highest level in which a subject has been passed; null when there
+	/// is none or the levels are not loaded.
 	/// </summary>
 	public LevelInfo FetchLastLevelInfo()
 	{
-		LevelInfo last = null;
 		if (levelInfos == null || levelInfos.data == null)
-			return last;
+			return null;
+		LevelInfo last = null;
 		foreach (var info in levelInfos.data)
 		{
 			if (GetLastSubNum (info.level) > 0 && (last == null || info.level > last.level))

@@ -12,7 +12,6 @@ namespace cn.sharesdk.unity3d
 {
     public enum ContentType
     {
-        Auto,
         Text,
         Image,
         Webpage

@@ -59,9 +59,7 @@ namespace FairyGUI
     {
         public enum ScreenMatchMode
         {
-            MatchWidthOrHeight,
-            MatchWidth,
-            MatchHeight
+            MatchWidthOrHeight
         }
 
         public static float scaleFactor = 1;

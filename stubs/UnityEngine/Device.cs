@@ -8,13 +8,11 @@ namespace UnityEngine
 {
     public enum ScreenOrientation
     {
-        Portrait,
-        LandscapeLeft
+        Portrait
     }
 
     public enum KeyCode
     {
-        None,
         Escape
     }
 
