@@ -43,8 +43,9 @@ public sealed class ContentServer : IDisposable
         var path = context.Request.Url.AbsolutePath.TrimStart('/');
         var file = Path.Combine(root, path);
         var body = new byte[0];
-        context.Response.StatusCode = File.Exists(file) ? 200 : 404;
-        if (File.Exists(file))
+        var found = File.Exists(file);
+        context.Response.StatusCode = found ? 200 : 404;
+        if (found)
         {
             body = File.ReadAllBytes(file);
             if (Path.GetExtension(file) == string.Empty)
