@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using FairyGUI;
 using UI.Localism;
 using UnityEngine;
@@ -19,8 +20,9 @@ public class ScreenTests
         var output = Game.Boot();
 
         Assert.Contains("TalkingData SetAccountType ANONYMOUS", output);
-        Assert.Contains("TalkingData OnEvent AppStartTime", output);
-        Assert.Contains("Umeng Event AppStartTime", output);
+        var talkingData = Regex.Match(output, @"TalkingData OnEvent AppStartTime \[startTimeInSec, (\S+)\]");
+        var umeng = Regex.Match(output, @"Umeng Event AppStartTime (\S+)");
+        Assert.True(float.Parse(talkingData.Groups[1].Value) > 0 && float.Parse(umeng.Groups[1].Value) >= float.Parse(talkingData.Groups[1].Value));
         Assert.Equal(2.4f, UIContentScaler.scaleFactor);
         Assert.Contains("HandleRewardBasedVideoLoaded", output);
         var config = output.IndexOf("GET /api/q/1/configs");
