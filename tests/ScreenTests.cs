@@ -17,12 +17,14 @@ public class ScreenTests
     [Fact]
     public void StartUpReportsTheStartLoadsConfigTitlesAndLevelsAndOpensWelcome()
     {
+        var running = (System.DateTime.Now - System.Diagnostics.Process.GetCurrentProcess().StartTime).TotalSeconds;
         var output = Game.Boot();
 
         Assert.Contains("TalkingData SetAccountType ANONYMOUS", output);
         var talkingData = Regex.Match(output, @"TalkingData OnEvent AppStartTime \[startTimeInSec, (\S+)\]");
         var umeng = Regex.Match(output, @"Umeng Event AppStartTime (\S+)");
-        Assert.True(float.Parse(talkingData.Groups[1].Value) > 0 && float.Parse(umeng.Groups[1].Value) >= float.Parse(talkingData.Groups[1].Value));
+        var reported = float.Parse(talkingData.Groups[1].Value);
+        Assert.True(reported > 0 && reported >= running && float.Parse(umeng.Groups[1].Value) >= reported);
         Assert.Equal(2.4f, UIContentScaler.scaleFactor);
         Assert.Contains("HandleRewardBasedVideoLoaded", output);
         var config = output.IndexOf("GET /api/q/1/configs");
@@ -44,8 +46,7 @@ public class ScreenTests
             Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(served, "api/q", file)));
             File.Copy(Path.Combine(data, file), Path.Combine(served, "api/q", file));
         }
-        Game.NewDevice();
-        Directory.CreateDirectory(Data("cfgCache"));
+        Game.Boot();
         File.WriteAllText(Data("cfgCache/Stage.json"), "{\"data\":[{\"level\":1,\"subjects\":3}]}");
         using (var server = new ContentServer(served))
         {
@@ -63,7 +64,7 @@ public class ScreenTests
     [Fact]
     public void WithTheNetworkDownTheConfigIsNotRetriedAndStartUpWaits()
     {
-        Game.NewDevice();
+        Game.Boot();
         Application.internetReachability = NetworkReachability.NotReachable;
         UnityEngine.SceneManagement.SceneManager.LoadScene("Init");
 
