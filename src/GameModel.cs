@@ -146,9 +146,10 @@ public sealed class GameModel
 		var saveKey = "Choise1st";
 		if (!PlayerPrefs.HasKey (saveKey) || PlayerPrefs.GetString(saveKey) == null)
 			return true;
-		// Keys look like l1n2. IndexOf does a substring match, so l1n2 is also found inside l1n23.
+		// Keys look like l1n2 and each starts with l, so a mark ends where the next l or the string
+		// ends; l1n2 is not found inside l1n23.
 		var fomate = string.Format ("l{0}n{1}", level, num);
-		return PlayerPrefs.GetString (saveKey).IndexOf (fomate) == -1;
+		return (PlayerPrefs.GetString (saveKey) + "l").IndexOf (fomate + "l") == -1;
 	}
 
 	public void MarkChoiseFirstClick(int level, int num)

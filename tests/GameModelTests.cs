@@ -33,3 +33,32 @@ public class LastLevelTests
         Assert.Same(model.levelInfos.data[1], model.FetchLastLevelInfo());
     }
 }
+
+public class ChoiseFirstClickTests
+{
+    [Fact]
+    public void AMarkCountsOnlyForItsOwnSubject()
+    {
+        Game.NewDevice();
+        var model = GameModel.inst;
+        Assert.True(model.GetChoiseFirstClick(1, 2));
+        model.MarkChoiseFirstClick(1, 23);
+        Assert.True(model.GetChoiseFirstClick(1, 2));
+        model.MarkChoiseFirstClick(1, 2);
+        Assert.False(model.GetChoiseFirstClick(1, 2));
+        Assert.False(model.GetChoiseFirstClick(1, 23));
+    }
+}
+
+public class ShuffleTests
+{
+    [Fact]
+    public void TheShuffleComparerIsConsistentAndEqualCharactersCompareEqual()
+    {
+        var comparer = new RandomComparer();
+        Assert.Equal(0, comparer.Compare('屮', '屮'));
+        var order = comparer.Compare('你', '吃');
+        Assert.Equal(-order, comparer.Compare('吃', '你'));
+        Assert.Equal(order, comparer.Compare('你', '吃'));
+    }
+}

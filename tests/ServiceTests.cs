@@ -49,13 +49,22 @@ public class ServiceTests
     }
 
     [Fact]
-    public void TheRewardPanelShowsAnInterstitialThroughTheBridge()
+    public void EachRewardPanelShowsTheRewardedVideoAndGivesItsCoins()
     {
         Game.Boot();
+        RewardBasedVideoAd.Instance.Reward = new Reward { Type = "coin", Amount = 20 };
         var output = Game.Do("click btnPlay", "click comCoin.btnAddCoin", "click frmGetReward.btnPlay");
-
-        Assert.Contains("GDT interstitial shows: YOUR_GDT_APP_ID, YOUR_GDT_INTERSTITIAL_ID_2", output);
+        Assert.Contains("comCoin.lblCoin: 20", output);
+        Assert.DoesNotContain("GDT interstitial", output);
         Assert.Equal(0, Game.Page);
+
+        GameModel.inst.SetLastSubNum(1, 2);
+        Game.Do("click lstStage.0", "click lstStage.0", "click btnAddCoin", "click frmGetReward.btnPlay");
+        Assert.Equal(40, GameModel.inst.CurCoin);
+        output = Game.Do("key Escape", "click lstStage.2", "click btnAddCoin", "click frmGetReward.btnPlay");
+        Assert.Equal("Choise", Player.Scene);
+        Assert.Contains("lblCoin: 60", output);
+        RewardBasedVideoAd.Instance.Reward = new Reward();
     }
 
     [Fact]
@@ -115,7 +124,7 @@ public class ServiceTests
         TalkingDataGA.Calls.Clear();
         Umeng.Analytics.Calls.Clear();
         Game.Open(2, 1);
-        Game.Do("click choiseC", "click frmPass.btnFlaunt");
+        Game.Do("click choiseC", "click frmPass.btnFlaunt", "wait 1");
 
         Assert.Equal(new[] { "TalkingData OnBegin lv2num1", "TalkingData OnCompleted lv2num1", "TalkingData OnEvent Flaunt" },
             TalkingDataGA.Calls);

@@ -135,12 +135,12 @@ namespace UI.Localism
 		{
 			// Goes back to the list page (STATE_LT) before the ad is shown.
 			ctrlState.SetSelectedIndex (0);
-			AdMobBorker.Inst.ShowInterstitial (GdtCfg.INST_ID_2);
+			AdMobBorker.Inst.ShowRewardBasedVideo (RewardCoin);
 		}
 
 		void RewardCoin(object obj)
 		{
-			UpdateCoin ((int)obj, true);
+			UpdateCoin (System.Convert.ToInt32 (obj), true);
 		}
 
 		/// <summary>

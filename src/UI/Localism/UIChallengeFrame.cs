@@ -132,7 +132,7 @@ namespace UI.Localism
         private void OnPlayAd(EventContext context)
         {
             ctrlState.SetSelectedIndex(0);
-            AdMobBorker.Inst.ShowInterstitial(GdtCfg.INST_ID_2);
+            AdMobBorker.Inst.ShowRewardBasedVideo(RewardCoin);
         }
 
         /// <summary>
@@ -575,8 +575,8 @@ namespace UI.Localism
 
         private void RewardCoin(object obj)
         {
-            // obj must be a boxed int, or the cast throws.
-            UpdateCoin((int)obj, true);
+            // A boxed int from a share, a boxed double from the rewarded video.
+            UpdateCoin(Convert.ToInt32(obj), true);
         }
 
         private void UpdateCoin(int value, bool append = false)

@@ -188,7 +188,7 @@ namespace UI.Localism
         private void OnPlayAd(EventContext context)
         {
             ctrlState.SetSelectedIndex(0);
-            AdMobBorker.Inst.ShowInterstitial(GdtCfg.INST_ID_2);
+            AdMobBorker.Inst.ShowRewardBasedVideo(RewardCoin);
         }
 
 
@@ -412,12 +412,12 @@ namespace UI.Localism
         }
 
         /// <summary>
-        /// Takes an object because the amount arrives boxed; it must hold an int or the cast
-        /// throws.
+        /// Takes an object because the amount arrives boxed: an int from a share, a double from the
+        /// rewarded video.
         /// </summary>
         private void RewardCoin(object obj)
         {
-            UpdateCoin((int)obj, true);
+            UpdateCoin(System.Convert.ToInt32(obj), true);
         }
 
 
