@@ -95,9 +95,13 @@ public class GDTMobBorker : MonoBehaviour
     {        
         //显示banner的回幅度
         Debug.Log("OnBannerLoad: " + height + "mathed height:" + CalcSmartBannerHeight());        
-        // Stored before the listener runs, so the listener can read CurBannerHeight.
+        // Stored before the listener runs, so the listener can read CurBannerHeight; with no
+        // listener (cleaned, or none set yet) only the height is kept.
         AdMobBorker.Inst.CurBannerHeight = CalcSmartBannerHeight();
-        AdMobBorker.Inst.OnBannorUpdate(CalcSmartBannerHeight());
+        if (AdMobBorker.Inst.OnBannorUpdate != null)
+        {
+            AdMobBorker.Inst.OnBannorUpdate(CalcSmartBannerHeight());
+        }
     }
 
     /// <summary>

@@ -140,8 +140,8 @@ public sealed class WebBroker
         string strPath = string.Format(PATH_SUB_INFO_CACHE, level, order);
         strPath = Path.Combine(Application.persistentDataPath, strPath);
 
-        // The cache is used only when offline; when online the server is always asked again and
-        // the cache is refreshed.
+        // Offline the cache is used; online the server is always asked again and the cache is
+        // refreshed, or used when the request fails.
         if (!NetUtil.NetAvailable() && File.Exists(strPath))
         {
             string text = File.ReadAllText(strPath);
@@ -201,6 +201,13 @@ public sealed class WebBroker
 
     private void OnSubInfoFail(string obj)
     {
+        string strPath = string.Format(PATH_SUB_INFO_CACHE, GameModel.inst.SltStageLv, GameModel.inst.SltSubNum);
+        strPath = Path.Combine(Application.persistentDataPath, strPath);
+        if (File.Exists(strPath))
+        {
+            ProcSubInfo(File.ReadAllText(strPath), false);
+            return;
+        }
         Debug.Log("Get Subject Info Failed");
     }
 

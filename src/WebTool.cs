@@ -6,8 +6,8 @@ using UnityEngine;
 public class WebTool
 {
     /// <summary>
-    /// Callbacks are keyed by URL, so a second Get for the same URL replaces the first one's
-    /// callbacks. The first response then consumes them, and the second finds none.
+    /// Callbacks are keyed by URL; a second Get for the same URL adds its callbacks to the first
+    /// one's, the first response calls them all, and the second finds none.
     /// </summary>
     static readonly Dictionary<string, Action<string>> _callBackList = new Dictionary<string, Action<string>>();
     static readonly Dictionary<string, Action<string>> _errorBackList = new Dictionary<string, Action<string>>();
@@ -16,11 +16,14 @@ public class WebTool
     /// </summary>
     public static void Get(string _url, Action<string> callBack, Action<string> errorBack = null)
     {
-        _callBackList[_url] = callBack;
+        Action<string> earlier;
+        _callBackList.TryGetValue(_url, out earlier);
+        _callBackList[_url] = earlier + callBack;
         // A null errorBack leaves any earlier error callback for this URL in place.
         if (errorBack != null)
         {
-            _errorBackList[_url] = errorBack;
+            _errorBackList.TryGetValue(_url, out earlier);
+            _errorBackList[_url] = earlier + errorBack;
         }       
 
         // Needs Core.Inst to exist, because the coroutine runs on its persistent object.
@@ -33,26 +36,26 @@ public class WebTool
 
         yield return getData;
 
-        // On failure the error callback gets the response text, not the error message, and the
-        // success callback is dropped uncalled.
+        // On failure the error callback gets the error message, and the success callback is
+        // dropped uncalled.
         if (getData.error != null && getData.error != string.Empty)
         {
             Debug.LogError("获取PHP数据失败： " + _url + "  " + getData.error);
 
+            if (_callBackList.ContainsKey(_url))
+            {
+                _callBackList.Remove(_url);
+            }
             if (_errorBackList.ContainsKey(_url))
             {
                 var curDel = _errorBackList[_url];
                 if (curDel != null)
                 {
-                    // The entry is removed before the call, so the callback can start a new Get
-                    // for the same URL without losing it.
+                    // Both entries are removed before the call, so the callback can start a new
+                    // Get for the same URL without losing it.
                     _errorBackList.Remove(_url);
-                    curDel(getData.text);
+                    curDel(getData.error);
                 }
-            }
-            if (_callBackList.ContainsKey(_url))
-            {
-                _callBackList.Remove(_url);
             }
         }
         else
@@ -71,6 +74,7 @@ public class WebTool
                 _errorBackList.Remove(_url);
             }
         }
+        getData.Dispose();
     }
 
     static IEnumerator SendPost(string _url, WWWForm _wForm)

@@ -73,6 +73,34 @@ public class ScreenTests
     }
 
     [Fact]
+    public void EachCallerOfAUrlGetsTheAnswerAndAConfigRetriedAfterAFailureGoesOn()
+    {
+        Game.Boot();
+        var called = new System.Collections.Generic.List<string>();
+        WebTool.Get(GameModel.inst.strWebPath + "levels", text => called.Add("first"));
+        WebTool.Get(GameModel.inst.strWebPath + "levels", text => called.Add("second"));
+        Game.Do("wait 0");
+        Assert.Equal(new[] { "first", "second" }, called);
+
+        var served = Directory.CreateTempSubdirectory("server").FullName;
+        using (var server = new ContentServer(served))
+        {
+            GameModel.inst.strWebPath = server.Address + "api/q/1/";
+            GameModel.inst.strWebProducts = server.Address + "api/q/products/1/titles";
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Init");
+            Assert.Contains("404 GET /api/q/1/configs", Game.Do("wait 0"));
+            var data = Path.Combine(System.AppContext.BaseDirectory, "Server", "data", "api", "q");
+            foreach (var file in new[] { "products/1/titles", "1/levels", "1/configs" })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(served, "api/q", file)));
+                File.Copy(Path.Combine(data, file), Path.Combine(served, "api/q", file));
+            }
+            Game.Do("wait 0");
+        }
+        Assert.Equal("Welcome", Player.Scene);
+    }
+
+    [Fact]
     public void WelcomeIsSizedForTheBannerAndPlayOpensArea()
     {
         Game.Boot();
