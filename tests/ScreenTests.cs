@@ -14,6 +14,17 @@ public class ScreenTests
         return Path.Combine(Application.persistentDataPath, file);
     }
 
+    /// <summary>Copies the content server's files under api/q into the folder that a test's own server serves.</summary>
+    static void Serve(string served, params string[] files)
+    {
+        var data = Path.Combine(System.AppContext.BaseDirectory, "Server", "data", "api", "q");
+        foreach (var file in files)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(served, "api/q", file)));
+            File.Copy(Path.Combine(data, file), Path.Combine(served, "api/q", file));
+        }
+    }
+
     [Fact]
     public void StartUpReportsTheStartLoadsConfigTitlesAndLevelsAndOpensWelcome()
     {
@@ -40,12 +51,7 @@ public class ScreenTests
     public void AFailedLevelsRequestUsesTheCacheWithTitlesTrimmedToTheLevels()
     {
         var served = Directory.CreateTempSubdirectory("server").FullName;
-        var data = Path.Combine(System.AppContext.BaseDirectory, "Server", "data", "api", "q");
-        foreach (var file in new[] { "1/configs", "products/1/titles" })
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(served, "api/q", file)));
-            File.Copy(Path.Combine(data, file), Path.Combine(served, "api/q", file));
-        }
+        Serve(served, "1/configs", "products/1/titles");
         Game.Boot();
         File.WriteAllText(Data("cfgCache/Stage.json"), "{\"data\":[{\"level\":1,\"subjects\":3}]}");
         using (var server = new ContentServer(served))
@@ -89,12 +95,7 @@ public class ScreenTests
             GameModel.inst.strWebProducts = server.Address + "api/q/products/1/titles";
             UnityEngine.SceneManagement.SceneManager.LoadScene("Init");
             Assert.Contains("404 GET /api/q/1/configs", Game.Do("wait 0"));
-            var data = Path.Combine(System.AppContext.BaseDirectory, "Server", "data", "api", "q");
-            foreach (var file in new[] { "products/1/titles", "1/levels", "1/configs" })
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(served, "api/q", file)));
-                File.Copy(Path.Combine(data, file), Path.Combine(served, "api/q", file));
-            }
+            Serve(served, "products/1/titles", "1/levels", "1/configs");
             Game.Do("wait 0");
         }
         Assert.Equal("Welcome", Player.Scene);
