@@ -13,10 +13,12 @@ using Xunit;
 public static class Game
 {
     static readonly StringWriter output = new StringWriter();
+    // Console's writer locks itself; a request still open when a command ends may write from its thread.
+    static readonly TextWriter console = TextWriter.Synchronized(output);
 
     static Game()
     {
-        Console.SetOut(TextWriter.Synchronized(output));
+        Console.SetOut(console);
     }
 
     /// <summary>A fresh device: empty data folder, network up, a 1080x1920 420 dpi screen.</summary>
@@ -67,8 +69,10 @@ public static class Game
 
     static string Capture(Action action)
     {
-        output.GetStringBuilder().Clear();
+        lock (console)
+            output.GetStringBuilder().Clear();
         action();
-        return output.ToString();
+        lock (console)
+            return output.ToString();
     }
 }
