@@ -11,19 +11,19 @@ namespace UI.Localism
 		{
 			// Each URL must match its item in the Localism package, or that item is built as a
 			// plain component.
-			UIObjectFactory.SetPackageItemExtension("ui://elcxha57100nl1", typeof(UIStageFrame));
-			UIObjectFactory.SetPackageItemExtension("ui://elcxha57fjje3", typeof(UIChallengeFrame));
-			UIObjectFactory.SetPackageItemExtension("ui://elcxha57fjje4", typeof(UIInitFrame));
-			UIObjectFactory.SetPackageItemExtension("ui://elcxha57h5lqlt", typeof(UIStageBtn));
-			UIObjectFactory.SetPackageItemExtension("ui://elcxha57h5lqlw", typeof(UIStageRender));
+			UIObjectFactory.SetPackageItemExtension(UIStageFrame.URL, typeof(UIStageFrame));
+			UIObjectFactory.SetPackageItemExtension(UIChallengeFrame.URL, typeof(UIChallengeFrame));
+			UIObjectFactory.SetPackageItemExtension(UIInitFrame.URL, typeof(UIInitFrame));
+			UIObjectFactory.SetPackageItemExtension(UIStageBtn.URL, typeof(UIStageBtn));
+			UIObjectFactory.SetPackageItemExtension(UIStageRender.URL, typeof(UIStageRender));
 			UIObjectFactory.SetPackageItemExtension(UIPassFrame.URL, typeof(UIPassFrame));
 			UIObjectFactory.SetPackageItemExtension(UIRewardFrame.URL, typeof(UIRewardFrame));
-			UIObjectFactory.SetPackageItemExtension("ui://elcxha57uso10", typeof(UIWelcomeFrame));
-			UIObjectFactory.SetPackageItemExtension("ui://elcxha57v35jmy", typeof(UIAreaFrame));
-			UIObjectFactory.SetPackageItemExtension("ui://elcxha57v35jmz", typeof(UIAreaRender));
+			UIObjectFactory.SetPackageItemExtension(UIWelcomeFrame.URL, typeof(UIWelcomeFrame));
+			UIObjectFactory.SetPackageItemExtension(UIAreaFrame.URL, typeof(UIAreaFrame));
+			UIObjectFactory.SetPackageItemExtension(UIAreaRender.URL, typeof(UIAreaRender));
 			UIObjectFactory.SetPackageItemExtension(UICoinCom.URL, typeof(UICoinCom));
 			UIObjectFactory.SetPackageItemExtension(UIOptionFrame.URL, typeof(UIOptionFrame));
-			UIObjectFactory.SetPackageItemExtension("ui://elcxha57v35jn7", typeof(UIChoiseFrame));
+			UIObjectFactory.SetPackageItemExtension(UIChoiseFrame.URL, typeof(UIChoiseFrame));
 			UIObjectFactory.SetPackageItemExtension(UIChoiseRender.URL, typeof(UIChoiseRender));
 		}
 	}

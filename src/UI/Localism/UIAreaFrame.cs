@@ -133,8 +133,7 @@ namespace UI.Localism
 
 		void OnPlayAd(EventContext context)
 		{
-			// Goes back to the list page (STATE_LT) before the ad is shown.
-			ctrlState.SetSelectedIndex (0);
+			ctrlState.SetSelectedIndex (STATE_LT);
 			AdMobBorker.Inst.ShowRewardBasedVideo (RewardCoin);
 		}
 
