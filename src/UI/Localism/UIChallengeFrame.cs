@@ -67,8 +67,8 @@ namespace UI.Localism
 
             AdMobBorker.Inst.RequestBanner(OnUpdateBanner, GdtCfg.BANNER_ID_3);
 
-            // Applies the current banner height right away, since the onAddedToStage handler is
-            // only registered later in InitControl.
+            // Applies the current banner height right away, before the frame is added to the
+            // stage.
             OnFrm2Stage(null);
             AnalyticsUtil.inst.ReportLevel(_strStage, LEVEL_STATE.START);
         }
@@ -269,8 +269,7 @@ namespace UI.Localism
                 strTmp = strTmp.Substring(0, MAX_COUNT);
             _lstOption = strTmp.ToCharArray();
             IComparer comparer = new RandomComparer();
-            // The comparer returns random results, so the sort serves as a shuffle, with no
-            // uniform distribution.
+            // The comparer gives each option a random key, so the sort serves as a shuffle.
             Array.Sort(_lstOption, comparer);
         }
 
@@ -382,8 +381,7 @@ namespace UI.Localism
             if (strResult != _modelGame.strAnswer)
             {
                 GlobalAudio.Inst.PlayLose();
-                var trans = this.GetTransition("twError");
-                trans.Play(2);
+                twError.Play(2);
                 return;
             }
             AnalyticsUtil.inst.ReportLevel(_strStage, LEVEL_STATE.SUCCESS);
@@ -517,10 +515,10 @@ namespace UI.Localism
         private void TryGoNextSub()
         {
             var arrInfo = _modelGame.levelInfos.data;
-            var data = arrInfo.Length;
+            var lenInfo = arrInfo.Length;
             int lv = -1;
             int num = -1;
-            for (int i = 0; i < data; i++)
+            for (int i = 0; i < lenInfo; i++)
             {
                 if (arrInfo[i].level == _modelGame.SltStageLv)
                 {
@@ -529,7 +527,7 @@ namespace UI.Localism
                         // Compares the next level number against the count of levelInfos entries,
                         // so levels are assumed to run 1..N. The final sub of the last level stays
                         // on the same stage.
-                        if (_modelGame.SltStageLv + 1 > data)
+                        if (_modelGame.SltStageLv + 1 > lenInfo)
                         {
                             lv = _modelGame.SltStageLv;
                             num = _modelGame.SltSubNum;
