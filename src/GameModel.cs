@@ -148,8 +148,8 @@ public sealed class GameModel
 			return true;
 		// Keys look like l1n2 and each starts with l, so a mark ends where the next l or the string
 		// ends; l1n2 is not found inside l1n23.
-		var fomate = string.Format ("l{0}n{1}", level, num);
-		return (PlayerPrefs.GetString (saveKey) + "l").IndexOf (fomate + "l") == -1;
+		var markLine = string.Format ("l{0}n{1}", level, num);
+		return (PlayerPrefs.GetString (saveKey) + "l").IndexOf (markLine + "l") == -1;
 	}
 
 	public void MarkChoiseFirstClick(int level, int num)
